@@ -1,0 +1,11 @@
+namespace SimpleJSON
+{
+    /// <summary>
+    /// Output style used when turning JSON into text.
+    /// </summary>
+    public enum JSONTextMode
+    {
+        Compact,
+        Indent
+    }
+}

@@ -1,0 +1,151 @@
+using UnityEngine;
+
+/// <summary>
+/// Single scene-wide audio holder reached through static methods; every static entry point returns
+/// without doing anything when no instance exists, so callers need no null checks.
+/// </summary>
+public class SoundManager : MonoSingleton<SoundManager>
+{
+    [SerializeField]
+    public AudioSource homeBGM;
+    [SerializeField]
+    public AudioSource levelBGM;
+    [SerializeField]
+    private AudioSource soundEffect;
+    [SerializeField]
+    private AudioClip clickClip;
+    [SerializeField]
+    private AudioClip hintClip;
+    [SerializeField]
+    private AudioClip keyClip;
+    [SerializeField]
+    private AudioClip moveClip;
+    [SerializeField]
+    private AudioClip stoneClip;
+    [SerializeField]
+    private AudioClip spinClip;
+    [SerializeField]
+    private AudioClip spinFinishClip;
+
+    /// <summary>
+    /// Mutes only the short effect sounds; the home and level music ignore this flag and keep
+    /// playing.
+    /// </summary>
+    public static bool isQuiet;
+
+    /// <summary>
+    /// Home and level music are kept mutually exclusive: the other track is stopped first, and an
+    /// already playing track is not restarted from the beginning.
+    /// </summary>
+    public static void PlayHomeMusic()
+    {
+        if (MonoSingleton<SoundManager>.Instance != null)
+        {
+            if (MonoSingleton<SoundManager>.Instance.levelBGM.isPlaying)
+            {
+                MonoSingleton<SoundManager>.Instance.levelBGM.Stop();
+            }
+            if (!MonoSingleton<SoundManager>.Instance.homeBGM.isPlaying)
+            {
+                MonoSingleton<SoundManager>.Instance.homeBGM.Play();
+            }
+        }
+    }
+
+    public static void StopHomeMusic()
+    {
+        if (MonoSingleton<SoundManager>.Instance != null && MonoSingleton<SoundManager>.Instance.homeBGM.isPlaying)
+        {
+            MonoSingleton<SoundManager>.Instance.homeBGM.Stop();
+        }
+    }
+
+    public static void PlayLevelMusic()
+    {
+        if (MonoSingleton<SoundManager>.Instance != null)
+        {
+            if (MonoSingleton<SoundManager>.Instance.homeBGM.isPlaying)
+            {
+                MonoSingleton<SoundManager>.Instance.homeBGM.Stop();
+            }
+            // The isPlaying check keeps repeated calls, such as reloading a level, from restarting
+            // the track.
+            if (!MonoSingleton<SoundManager>.Instance.levelBGM.isPlaying)
+            {
+                MonoSingleton<SoundManager>.Instance.levelBGM.Play();
+            }
+        }
+    }
+
+    public static void StopLevelMusic()
+    {
+        if (MonoSingleton<SoundManager>.Instance != null && MonoSingleton<SoundManager>.Instance.levelBGM.isPlaying)
+        {
+            MonoSingleton<SoundManager>.Instance.levelBGM.Stop();
+        }
+    }
+
+    public static void ClickSound()
+    {
+        if (MonoSingleton<SoundManager>.Instance != null && !isQuiet)
+        {
+            MonoSingleton<SoundManager>.Instance.PlaySound(MonoSingleton<SoundManager>.Instance.clickClip);
+        }
+    }
+
+    public static void HintSound()
+    {
+        if (MonoSingleton<SoundManager>.Instance != null && !isQuiet)
+        {
+            MonoSingleton<SoundManager>.Instance.PlaySound(MonoSingleton<SoundManager>.Instance.hintClip);
+        }
+    }
+
+    public static void KeySound()
+    {
+        if (MonoSingleton<SoundManager>.Instance != null && !isQuiet)
+        {
+            MonoSingleton<SoundManager>.Instance.PlaySound(MonoSingleton<SoundManager>.Instance.keyClip);
+        }
+    }
+
+    public static void MoveSound()
+    {
+        if (MonoSingleton<SoundManager>.Instance != null && !isQuiet)
+        {
+            MonoSingleton<SoundManager>.Instance.PlaySound(MonoSingleton<SoundManager>.Instance.moveClip);
+        }
+    }
+
+    public static void StoneSound()
+    {
+        if (MonoSingleton<SoundManager>.Instance != null && !isQuiet)
+        {
+            MonoSingleton<SoundManager>.Instance.PlaySound(MonoSingleton<SoundManager>.Instance.stoneClip);
+        }
+    }
+
+    public static void SpinSound()
+    {
+        if (MonoSingleton<SoundManager>.Instance != null && !isQuiet)
+        {
+            MonoSingleton<SoundManager>.Instance.PlaySound(MonoSingleton<SoundManager>.Instance.spinClip);
+        }
+    }
+
+    public static void SpinFinishSound()
+    {
+        if (MonoSingleton<SoundManager>.Instance != null && !isQuiet)
+        {
+            MonoSingleton<SoundManager>.Instance.PlaySound(MonoSingleton<SoundManager>.Instance.spinFinishClip);
+        }
+    }
+
+    /// <summary>
+    /// PlayOneShot lets effects overlap on the one source instead of cutting each other off.
+    /// </summary>
+    private void PlaySound(AudioClip clip)
+    {
+        soundEffect.PlayOneShot(clip);
+    }
+}
