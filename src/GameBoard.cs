@@ -466,9 +466,9 @@ public void PrepareBoard(BoardInfo boardInfo)
 
                 //位置
                 Vector3 position = GetCellPosition(row, col);
-                // Tile and Player cells get a floor tile. Its markable flag compares cellType to
-                // Blank, which is never true inside this branch.
-                if (cellType == BoardCellType.Tile || cellType == BoardCellType.Player)
+                // Blank (floor) and Player cells get a floor tile. Floor tiles count as markable;
+                // the start tile does not, and the key stone's count makes up for it.
+                if (cellType == BoardCellType.Blank || cellType == BoardCellType.Player)
                 {
                     GameObject tile = Instantiate(tilePrefab, containerTransform);
                     SetupBaseTile(tile, cellType == BoardCellType.Blank, row, col, position, scales);

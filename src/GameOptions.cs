@@ -29,7 +29,7 @@ public class GameOptions {
 	#region Sound
 	public bool IsSoundOn{
 		get{
-			return false; 
+			return isSoundOn;
 		}
 		set{
 			if (isSoundOn != value) {

@@ -41,7 +41,7 @@ public class InkColorManager
         LineColor = GetColor(currColorType);
 
         // Pool for random gifts: every enum value except Black.
-        randomTypeList = Enum.GetValues(typeof(InkColorType)).Cast<InkColorType>().ToList();
+        randomTypeList = Enum.GetValues(typeof(InkColorType)).Cast<InkColorType>().Distinct().ToList();
         randomTypeList.Remove(InkColorType.Black);
     }
 

@@ -250,7 +250,17 @@ public enum GiftType
     /// <summary>
     /// 免广告
     /// </summary>
-    NoAd
+    NoAd,
+
+    /// <summary>
+    /// 转盘奖励：随机攻击
+    /// </summary>
+    RandomAttack,
+
+    /// <summary>
+    /// 转盘奖励：油
+    /// </summary>
+    Oil
 }
 
 public enum InkColorType

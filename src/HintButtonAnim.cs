@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// Marks the hint button.
+/// </summary>
+public class HintButtonAnim : MonoBehaviour
+{
+}
