@@ -754,13 +754,14 @@ public void PrepareBoard(BoardInfo boardInfo)
         //一个个清算，根据数量设置延迟时间。一次性清算，会导致后一个先变成绿色，但是前面一个还是橙色
         if (isForward)
         {
-            // The indexes run from colStart toward endCol, and the one-step shift for undo keeps
-            // the cell the player leaves from and drops the target cell.
+            // The indexes run from colStart toward endCol. Undo shifts them one step on, so it
+            // unmarks the cells the reversed move marked: its start cell and the path, not the
+            // cell the player leaves from.
             int endCol = colStart + colCount;
             if (isBackward)
             {
-                colStart--;
-                endCol--;
+                colStart++;
+                endCol++;
             }
 
             for (int col = colStart; col < endCol; col++)
@@ -780,8 +781,8 @@ public void PrepareBoard(BoardInfo boardInfo)
             int endCol = colStart - colCount;
             if (isBackward)
             {
-                colStart++;
-                endCol++;
+                colStart--;
+                endCol--;
             }
 
             for (int col = colStart; col > endCol; col--)
