@@ -27,8 +27,12 @@ public class AndroidAdBridge
         OnAdEvent?.Invoke(viewId, kind);
     }
 
+    /// <summary>The network has no ad to give (a test sets it): loads report nothing.</summary>
+    internal bool NoFill { get; set; }
+
     public void LoadAd(int viewId)
     {
+        if (NoFill) return;
         loaded.Add(viewId);
         Report(viewId, Loaded);
     }
