@@ -40,8 +40,8 @@ public class FloatHintProgressAnim : MonoBehaviour
             else
             {
                 countDownImage.fillAmount = 0;
-                // countDownActive stays true here, so StopAnim and the callback run again on every
-                // later frame.
+                // The flag is cleared before StopAnim, so the callback runs once.
+                countDownActive = false;
                 StopAnim();
             }
         }

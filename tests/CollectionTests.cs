@@ -127,7 +127,7 @@ public class CollectionTests
     public void TheAdBoxOpensAChestThenRestsTenMinutes()
     {
         Host.Tap("Chests");
-        Host.Frame();
+        Host.Run(0.1f);
         Assert.Equal("FREE", Host.Find("AdText").GetComponent<Text>().text);
         Assert.True(Host.Tap("AdBox"));
         Host.Frame();

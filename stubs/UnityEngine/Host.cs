@@ -63,7 +63,7 @@ namespace UnityEngine
 
         public static void Run(float seconds)
         {
-            for (float t = 0; t < seconds - 1e-4f; t += FrameTime) Frame();
+            for (int frames = (int)Math.Round(seconds / FrameTime); frames > 0; frames--) Frame();
         }
 
         public static void Pause(bool paused)

@@ -12,18 +12,20 @@ namespace UnityEngine
 {
     public static class Time
     {
+        private static double realtime, scaledTime;
+
         public static float deltaTime { get; private set; }
         public static float unscaledDeltaTime { get; private set; }
-        public static float realtimeSinceStartup { get; private set; }
-        public static float time { get; private set; }
+        public static float realtimeSinceStartup => (float)realtime;
+        public static float time => (float)scaledTime;
         public static float timeScale { get; set; } = 1f;
 
         internal static void Advance(float dt)
         {
             unscaledDeltaTime = dt;
             deltaTime = dt * timeScale;
-            realtimeSinceStartup += dt;
-            time += deltaTime;
+            realtime += dt;
+            scaledTime += deltaTime;
         }
     }
 
