@@ -22,8 +22,6 @@ namespace UnityEngine
 
     public class TrailRenderer : Renderer { }
 
-    public enum RenderMode { ScreenSpaceOverlay, ScreenSpaceCamera, WorldSpace }
-
     public class Canvas : Behaviour
     {
         public int sortingOrder;
@@ -44,12 +42,11 @@ namespace UnityEngine
     {
         public AudioClip clip;
         [NonSerialized] private bool playing;
-        [NonSerialized] internal int oneShots;
 
         public bool isPlaying => playing;
         public void Play() => playing = true;
         public void Stop() => playing = false;
-        public void PlayOneShot(AudioClip clip) => oneShots++;
+        public void PlayOneShot(AudioClip clip) { }
     }
 
     public class Animator : Behaviour
@@ -57,7 +54,6 @@ namespace UnityEngine
         [NonSerialized] private readonly Dictionary<string, bool> bools = new Dictionary<string, bool>();
 
         public void SetBool(string name, bool value) => bools[name] = value;
-        public bool GetBool(string name) => bools.TryGetValue(name, out var v) && v;
     }
 
     public enum ParticleSystemSimulationSpace { Local, World, Custom }
@@ -77,7 +73,6 @@ namespace UnityEngine
         public ParticleSystemSimulationSpace simulationSpace = ParticleSystemSimulationSpace.World;
         [NonSerialized] private bool playing = true;
 
-        public bool isPlaying => playing;
         public void Stop() => playing = false;
         public void Simulate(float t, bool withChildren, bool restart) { }
 

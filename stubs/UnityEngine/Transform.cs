@@ -56,12 +56,6 @@ namespace UnityEngine
         public Vector3 localEulerAngles { get => localEulerValue; set => localEulerValue = value; }
         public Vector3 eulerAngles { get => rotation.eulerAngles; set => rotation = Quaternion.Euler(value); }
 
-        public Quaternion localRotation
-        {
-            get => Quaternion.Euler(localEulerValue);
-            set => localEulerValue = value.eulerAngles;
-        }
-
         public Quaternion rotation
         {
             get => Quaternion.Euler(parentTransform is null ? localEulerValue : parentTransform.rotation.eulerAngles + localEulerValue);
