@@ -6,6 +6,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Text;
+using UnityEngine.EventSystems;
 using UnityEngine.UI;
 
 namespace UnityEngine
@@ -94,7 +95,8 @@ namespace UnityEngine
 
         /// <summary>
         /// Clicks the active Button or Toggle named so, or showing that text: the nth of them
-        /// (from 1), or the last one.
+        /// (from 1), or the last one. The pointer enters the button and its parents first, and
+        /// leaves them after.
         /// </summary>
         public static bool Tap(string name, int nth = 0)
         {
@@ -102,10 +104,15 @@ namespace UnityEngine
                 .Where(b => (b is Button || b is Toggle) && !b.destroyed && b.isActiveAndEnabled && ((Selectable)b).interactable)
                 .Where(b => b.gameObject.name == name || Texts(b.gameObject).Any(t => t.text == name)).ToList();
             var target = nth > 0 ? matches.ElementAtOrDefault(nth - 1) : matches.LastOrDefault();
+            if (target == null) return false;
+            var hovered = new List<Component>();
+            for (var t = target.transform; t != null; t = t.parent) hovered.AddRange(t.gameObject.components);
+            foreach (var handler in hovered.OfType<IPointerEnterHandler>()) handler.OnPointerEnter(new PointerEventData());
             if (target is Button button) button.onClick.Invoke();
             else if (target is Toggle toggle && !(toggle.isOn && toggle.group != null && !toggle.group.allowSwitchOff))
                 toggle.isOn = !toggle.isOn;
-            return target != null;
+            foreach (var handler in hovered.OfType<IPointerExitHandler>()) handler.OnPointerExit(new PointerEventData());
+            return true;
         }
 
         private static IEnumerable<Text> Texts(GameObject go)
