@@ -16,16 +16,6 @@ public class CoinsAndSavingTests
 
     static string CoinText => Host.Find("CoinText").GetComponent<Text>().text;
 
-    static string Capture(Action action)
-    {
-        var output = new StringWriter();
-        var console = Console.Out;
-        Console.SetOut(output);
-        try { action(); }
-        finally { Console.SetOut(console); }
-        return output.ToString();
-    }
-
     [Fact]
     public void AddCoinsFliesTheIconsToTheCounterAndCreditsOnce()
     {
@@ -150,20 +140,20 @@ public class CoinsAndSavingTests
     [Fact]
     public void ActivityIsReportedOnceItPassesTenSeconds()
     {
-        Capture(() =>
+        TestGame.Capture(() =>
         {
             Host.Pause(false);
             Host.Run(11f);
             Host.Pause(true);
         });
-        var shortSession = Capture(() =>
+        var shortSession = TestGame.Capture(() =>
         {
             Host.Pause(false);
             Host.Run(4f);
             Host.Pause(true);
         });
         Assert.DoesNotContain("activity_time", shortSession);
-        var longer = Capture(() =>
+        var longer = TestGame.Capture(() =>
         {
             Host.Pause(false);
             Host.Run(7f);

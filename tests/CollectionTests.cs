@@ -149,23 +149,20 @@ public class CollectionTests
     {
         AppHintRewardAd.BoxShop.ShowAd();
         AndroidAdBridge.Instance.NoFill = true;
-        var output = new StringWriter();
-        var console = Console.Out;
+        string output;
         try
         {
             Host.Tap("Chests");
             Host.Frame();
             Assert.False(Host.Tap("AdBox"));
             Assert.NotNull(Host.Find("VideoLoading"));
-            Console.SetOut(output);
-            Host.Find("AdBox").GetComponent<Button>().onClick.Invoke();
+            output = TestGame.Capture(() => Host.Find("AdBox").GetComponent<Button>().onClick.Invoke());
         }
         finally
         {
-            Console.SetOut(console);
             AndroidAdBridge.Instance.NoFill = false;
         }
-        Assert.Contains("toast", output.ToString());
+        Assert.Contains("toast", output);
         Assert.Null(Host.Find("OpenChestDialog(Clone)"));
         Assert.Empty(Host.Errors);
     }

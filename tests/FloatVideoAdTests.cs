@@ -34,28 +34,20 @@ public class FloatVideoAdTests : IDisposable
         return new Uri(video).AbsoluteUri;
     }
 
-    static string Capture(Func<bool> until)
+    static string RunUntil(Func<bool> done) => TestGame.Capture(() =>
     {
-        var output = new StringWriter();
-        var console = Console.Out;
-        Console.SetOut(output);
-        try
+        for (int i = 0; i < 1000 && !done(); i++)
         {
-            for (int i = 0; i < 300 && !until(); i++)
-            {
-                Host.Frame();
-                Thread.Sleep(5);
-            }
+            Host.Frame();
+            Thread.Sleep(5);
         }
-        finally { Console.SetOut(console); }
-        return output.ToString();
-    }
+    });
 
     FloatVideoAd Show(out string log)
     {
         var ad = FloatVideoAd.createObject(container).GetComponent<FloatVideoAd>();
         ad.ShowAtRandomPosition(new[] { Scenes.Node("Position", container.transform, 3, 4) });
-        log = Capture(() => ad.GetComponent<VideoPlayer>().isPlaying);
+        log = RunUntil(() => ad.GetComponent<VideoPlayer>().isPlaying);
         return ad;
     }
 
@@ -101,13 +93,9 @@ public class FloatVideoAdTests : IDisposable
     {
         Offer("third");
         Show(out _);
-        var output = new StringWriter();
-        var console = Console.Out;
-        Console.SetOut(output);
-        try { Assert.True(Host.Tap("CallToAction")); }
-        finally { Console.SetOut(console); }
-        Assert.Contains("open market com.example.puzzle", output.ToString());
-        Assert.Contains("video ad click 172 com.example.puzzle", output.ToString());
+        var output = TestGame.Capture(() => Assert.True(Host.Tap("CallToAction")));
+        Assert.Contains("open market com.example.puzzle", output);
+        Assert.Contains("video ad click 172 com.example.puzzle", output);
     }
 
     [Fact]

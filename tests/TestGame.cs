@@ -31,6 +31,17 @@ public static class TestGame
     }
 
     public static T Create<T>() => (T)System.Activator.CreateInstance(typeof(T), true);
+
+    /// <summary>What the game prints while the action runs.</summary>
+    public static string Capture(System.Action action)
+    {
+        var output = new StringWriter();
+        var console = System.Console.Out;
+        System.Console.SetOut(output);
+        try { action(); }
+        finally { System.Console.SetOut(console); }
+        return output.ToString();
+    }
 }
 
 /// <summary>
