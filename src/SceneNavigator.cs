@@ -20,6 +20,7 @@ public static class SceneNavigator
 
     public static void GotoLevelList()
     {
+        StayOnLastLevel();
         SceneManager.LoadScene(SCENE_LEVEL_LIST);
     }
 
@@ -35,15 +36,20 @@ public static class SceneNavigator
         SceneManager.LoadScene(SCENE_GAME);
     }
 
+    public static void GotoNextLevel()
+    {
+        StayOnLastLevel();
+        SceneManager.LoadScene(SCENE_GAME);
+    }
+
     /// <summary>
     /// Once every level is passed, the current level stays on the last one.
     /// </summary>
-    public static void GotoNextLevel()
+    private static void StayOnLastLevel()
     {
         if (GameRecord.CurrentLevel > GameRecord.MaxLevelCount)
         {
             GameRecord.CurrentLevel = GameRecord.MaxLevelCount;
         }
-        SceneManager.LoadScene(SCENE_GAME);
     }
 }

@@ -97,6 +97,19 @@ public class GameFlowTests
         Assert.Equal(3, GameRecord.CurrentLevel);
         Assert.False(SceneNavigator.mIsChallenge);
         Assert.NotNull(Host.Find("GameBoard"));
+
+        // The last level won: Back shows it as the current one and a lit level still opens.
+        int last = GameRecord.MaxLevelCount;
+        var board = Play.Open(last, last - 1);
+        Play.Answer(last);
+        Assert.True(Play.RunUntilWon(board));
+        Assert.True(Host.Tap("Back"));
+        Host.Run(1.5f);
+        Assert.Equal(last.ToString(), Host.Find("CurrentLevel").transform.Find("Button/LevelText").GetComponent<UnityEngine.UI.Text>().text);
+        Assert.NotNull(Host.Find("CurrentLevel").transform.Find("Player(Clone)"));
+        Assert.True(Host.Tap("3"));
+        Host.Run(0.5f);
+        Assert.Equal(3, GameRecord.CurrentLevel);
         Assert.Empty(Host.Errors);
     }
 

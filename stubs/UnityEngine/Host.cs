@@ -107,12 +107,25 @@ namespace UnityEngine
             if (target == null) return false;
             var hovered = new List<Component>();
             for (var t = target.transform; t != null; t = t.parent) hovered.AddRange(t.gameObject.components);
-            foreach (var handler in hovered.OfType<IPointerEnterHandler>()) handler.OnPointerEnter(new PointerEventData());
-            if (target is Button button) button.onClick.Invoke();
+            foreach (var handler in hovered.OfType<IPointerEnterHandler>()) Catch(() => handler.OnPointerEnter(new PointerEventData()));
+            if (target is Button button) Catch(button.onClick.Invoke);
             else if (target is Toggle toggle && !(toggle.isOn && toggle.group != null && !toggle.group.allowSwitchOff))
-                toggle.isOn = !toggle.isOn;
-            foreach (var handler in hovered.OfType<IPointerExitHandler>()) handler.OnPointerExit(new PointerEventData());
+                Catch(() => toggle.isOn = !toggle.isOn);
+            foreach (var handler in hovered.OfType<IPointerExitHandler>()) Catch(() => handler.OnPointerExit(new PointerEventData()));
             return true;
+        }
+
+        /// <summary>An exception thrown by a handler of a tap is logged and kept, as Unity does.</summary>
+        private static void Catch(Action handler)
+        {
+            try
+            {
+                handler();
+            }
+            catch (Exception e)
+            {
+                ReportException(e);
+            }
         }
 
         private static IEnumerable<Text> Texts(GameObject go)
@@ -127,7 +140,10 @@ namespace UnityEngine
 
         public static GameObject Find(string name) => Engine.objects.FirstOrDefault(o => o.name == name && o.activeInHierarchy);
 
-        /// <summary>The active hierarchy, one line an object: name, world position, text, sprite, alpha.</summary>
+        /// <summary>
+        /// The active hierarchy, one line an object: name, world position, text, sprite, alpha, the
+        /// clip of a playing AudioSource, and on or off for a Toggle.
+        /// </summary>
         public static string Dump()
         {
             var sb = new StringBuilder();
@@ -145,6 +161,10 @@ namespace UnityEngine
             if (sprite != null) sb.Append(" sprite=").Append(sprite.name);
             float? alpha = go.GetComponent<Graphic>()?.color.a ?? go.GetComponent<SpriteRenderer>()?.color.a ?? go.GetComponent<CanvasGroup>()?.alpha;
             if (alpha.HasValue) sb.Append(" alpha=").Append(alpha.Value.ToString("0.00"));
+            var audio = go.GetComponent<AudioSource>();
+            if (audio != null && audio.isPlaying) sb.Append(" playing=").Append(audio.clip?.name);
+            var toggle = go.GetComponent<Toggle>();
+            if (toggle != null) sb.Append(toggle.isOn ? " on" : " off");
             sb.AppendLine();
             foreach (var child in go.transform.children) Dump(child.gameObject, depth + 1, sb);
         }
