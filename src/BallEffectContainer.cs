@@ -34,7 +34,7 @@ public class BallEffectContainer : MonoBehaviour
         // by hand.
         if (isInPausedDialog && fireParticle != null)
         {
-            fireParticle.Simulate(Time.unscaledDeltaTime, true, false);
+            fireParticle.Simulate(Time.unscaledDeltaTime, false, false);
             glowParticle.Simulate(Time.unscaledDeltaTime, true, false);
             sparksParticle.Simulate(Time.unscaledDeltaTime, true, false);
         }

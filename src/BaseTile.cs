@@ -127,10 +127,10 @@ public abstract class BaseTile : MonoBehaviour
 	public void OnEventOtherMarked(Direction directionOnOtherTile, bool isMarked, int row, int col)
 	{
 		var alpha = isMarked ? 0 : 1;
-		//不处理已走过的
-		if (IsPassedBy)
+		//不处理未走过的
+		if (!IsPassedBy)
 		{
-			// A passed tile keeps every shadow hidden whatever its neighbours do.
+			// Only a passed (sunk) tile casts shadows; a raised tile keeps every shadow hidden.
 			alpha = 0;
 		}
 		switch (directionOnOtherTile)

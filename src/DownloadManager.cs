@@ -45,6 +45,7 @@ public class DownloadManager
 	{
 		WebClient myWebClient = new WebClient();
 		myWebClient.DownloadFileCompleted += OnDownloadCompleted;
+		myWebClient.DownloadFileCompleted += (sender, e) => myWebClient.Dispose();
 		// Writes to a .tmp name first so a partial download never looks cached; the completed
 		// handler renames it.
 		myWebClient.DownloadFileAsync(new Uri(url), localFile + TMP);
@@ -68,7 +69,8 @@ public class DownloadManager
 	{
 		var suffix = Path.GetExtension(url);
 		var bytes = Encoding.UTF8.GetBytes(url);
-		var str = Convert.ToBase64String(bytes);
+		// '/' is a Base64 digit but a folder separator in a path, so it becomes '_'.
+		var str = Convert.ToBase64String(bytes).Replace('/', '_');
 		return Application.persistentDataPath + "/" + PREFIX + str + suffix;
 	}
 	

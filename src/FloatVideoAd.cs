@@ -52,6 +52,7 @@ public class FloatVideoAd : MonoBehaviour
     private bool isLoadedVideoOnPlayer = false;
     private bool isDownloadCurrently = false;
     private float rotation;
+    private Sequence shakeSequence;
 
     /// <summary>
     /// Returns null when the strategy disables float ads or the prefab is missing, so callers must
@@ -140,6 +141,9 @@ public class FloatVideoAd : MonoBehaviour
     {
         videoPlayer.prepareCompleted -= OnVideoPrepared;
         videoPlayer.loopPointReached -= OnEndReached;
+        // The render texture and the endless shake are this ad's own, so they go with it.
+        if (isLoadedVideoOnPlayer) Destroy(videoPlayer.targetTexture);
+        if (shakeSequence != null) shakeSequence.Kill();
     }
 
     private void OnDownloadCompleted(bool isDownload)
@@ -227,6 +231,7 @@ public class FloatVideoAd : MonoBehaviour
         sequence.Append(transform.DOLocalRotate(new Vector3(0, 0, origin), 0.2f));
         sequence.SetLoops(-1);
         sequence.SetUpdate(true);
+        shakeSequence = sequence;
     }
 
     private AdContent randomAdContent(AdContent[] adContents)

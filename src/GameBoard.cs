@@ -91,6 +91,9 @@ public void PrepareBoard(BoardInfo boardInfo)
          isMoving = false;
          isSettingMark = false;
          isShowingAnswer = false;
+         // Marking coroutines and move timers of the old board stop with it; after a win the win
+         // dialog's timer runs on.
+         if (gameState != GameBoardState.GameOver) StopAllCoroutines();
          gameState = GameBoardState.NotReady;
          swipeDetector.Reset();
          movingQueue = new MovingQueue();
@@ -631,7 +634,8 @@ public void PrepareBoard(BoardInfo boardInfo)
     private void PortalMovePlayer(Direction direction, int row, int col, bool isBackward, System.Action completion)
     {
         //深度
-        SetLayerOrder(player.spriterenderer, row, col);
+        // SetLayerOrder adds, so the player's order moves by the rows between the two portals.
+        SetLayerOrder(player.spriterenderer, row - playerRow, col);
 
         //播放移动行走的动画：判断是位移是水平的，还是垂直的
         bool isHorizontal = false;

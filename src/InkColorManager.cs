@@ -78,6 +78,8 @@ public class InkColorManager
         LineColor = GetColor(colorType);
 
         PlayerPrefs.SetInt(PREF_CURRENT_COLOR_TYPE, (int)colorType);
+        // A chosen colour ends any gift colour, so the next start does not bring the gift back.
+        PlayerPrefs.SetInt(PREF_CURRENT_GIFT_COLOR_TYPE, 0);
         Reg.OnBottleColorChanged();
     }
 

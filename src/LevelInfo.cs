@@ -81,13 +81,13 @@ public class LevelInfo
             };
         }
 
-        // Fallback ink limits of 2000 and 1000 when star_config is short or missing; ImgUrl stays
-        // null here.
+        // Fallback ink limits of 2000 and 1000 when star_config is short or missing.
         return new LevelInfo()
         {
             Id = id,
             TwoStarInk = 2000,
             ThreeStarInk = 1000,
+            ImgUrl = img,
             LinesLimitedNum = linesLimited,
             InkLimitedNum = inkLimited,
             PassRate = passRate,

@@ -38,10 +38,10 @@ public class Player : Role
         switch (direction)
         {
             case Direction.UP:
-                if (lastDirection == Direction.RIGHT || lastDirection == Direction.NONE)
+                if (lastDirection == Direction.RIGHT)
                 {
-                    // The sprite is shifted right only while facing RIGHT, so leaving RIGHT or
-                    // NONE undoes the shift and keeps it from building up.
+                    // The sprite is shifted right only while facing RIGHT, so leaving RIGHT
+                    // undoes the shift and keeps it from building up.
                     spriterenderer.transform.position -= playerOffsetRight;
                 }
                 anim.SetBool("IsIdleDown", false);
@@ -55,7 +55,7 @@ public class Player : Role
                 lastDirection = Direction.UP;
                 break;
             case Direction.DOWN:
-                if (lastDirection == Direction.RIGHT || lastDirection == Direction.NONE)
+                if (lastDirection == Direction.RIGHT)
                 {
                     spriterenderer.transform.position -= playerOffsetRight;
                 }
@@ -71,7 +71,7 @@ public class Player : Role
                 break;
             case Direction.LEFT:
 
-                if (lastDirection == Direction.RIGHT || lastDirection == Direction.NONE)
+                if (lastDirection == Direction.RIGHT)
                 {
                     spriterenderer.transform.position -= playerOffsetRight;
                 }

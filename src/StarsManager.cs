@@ -28,8 +28,8 @@ public class StarsManager
     }
 
     /// <summary>
-    /// Hides the plain star and destroys earlier effects before adding the new one, so effects
-    /// never stack.
+    /// Hides the plain star (Default shows it again) and destroys earlier effects before adding the
+    /// new one, so effects never stack.
     /// </summary>
     public void SetupStarEffect(GameObject starTargetObj , StarType starType)
     {
@@ -41,7 +41,7 @@ public class StarsManager
             }
             if(star.name.Equals ("Star"))
             {
-                star.gameObject.SetActive (false);
+                star.gameObject.SetActive (starType == StarType.Default);
                 continue;
             }
             if (star.name.StartsWith("StarEffect_"))

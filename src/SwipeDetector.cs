@@ -31,8 +31,16 @@ public class SwipeDetector : MonoBehaviour
 
     void Update()
     {
-        // Only touch is read each frame; HandleMouse and HandleKeys are not called here.
-        HandleTouch();
+        // Touch wins; without a touch the mouse and the arrow keys are read.
+        if (Input.touchCount > 0)
+        {
+            HandleTouch();
+        }
+        else
+        {
+            HandleMouse();
+            HandleKeys();
+        }
     }
 
     /// <summary>

@@ -40,6 +40,14 @@ public class BoardRulesTests
         Assert.Equal(1, target.SinkState);
         Assert.False(target.CanStandingOn());
         Assert.Equal("Ready", Play.State(board));
+
+        // Without a touch the arrow keys slide the player; facing down leaves the sprite on the player.
+        board = Custom("[[2, 0, 0], [0, 0, 10]]");
+        Host.Key(KeyCode.DownArrow);
+        Host.Run(1.5f);
+        Assert.Equal((1, 0), Play.Player(board));
+        var player = TestGame.Field<Player>(board, "player");
+        Assert.Equal(player.transform.position.x, player.spriterenderer.transform.position.x);
         Assert.Empty(Host.Errors);
     }
 

@@ -228,6 +228,7 @@ public class EffectsTests
         StarsManager.Instance.SetupStarEffect(star.gameObject, StarType.Default);
         Host.Frame();
         Assert.Equal(1, star.transform.childCount);
+        Assert.True(plain.activeSelf);
     }
 
     [Fact]

@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Text;
 using System.Threading;
 using UnityEngine;
 using UnityEngine.Video;
@@ -23,15 +24,15 @@ public class FloatVideoAdTests : IDisposable
 
     public void Dispose() => AndroidAdBridge.Instance.OffersFile = "";
 
-    string Offer(string name)
+    string Offer(string name, string query = "")
     {
         var video = Path.Combine(folder, name + ".mp4");
         File.WriteAllText(video, "video " + name);
         var offers = Path.Combine(folder, name + ".json");
-        File.WriteAllText(offers, "{\"offers\": [{\"appId\": 172, \"pkg\": \"com.example.puzzle\", \"videoUrl\": \"" + new Uri(video).AbsoluteUri
+        File.WriteAllText(offers, "{\"offers\": [{\"appId\": 172, \"pkg\": \"com.example.puzzle\", \"videoUrl\": \"" + new Uri(video).AbsoluteUri + query
             + "\", \"title\": \"Try it\", \"callToAction\": \"Play Now\"}]}");
         AndroidAdBridge.Instance.OffersFile = offers;
-        return new Uri(video).AbsoluteUri;
+        return new Uri(video).AbsoluteUri + query;
     }
 
     static string RunUntil(Func<bool> done) => TestGame.Capture(() =>
@@ -67,6 +68,14 @@ public class FloatVideoAdTests : IDisposable
         Show(out log);
         Assert.DoesNotContain("download_video", log);
         Assert.Contains("play_video", log);
+
+        // A '?' that ends a group of three bytes makes a '/' in the url's Base64 form.
+        var name = "query";
+        while (!Convert.ToBase64String(Encoding.UTF8.GetBytes(new Uri(Path.Combine(folder, name + ".mp4")).AbsoluteUri + "?v=1")).Contains('/')) name += "s";
+        url = Offer(name, "?v=1");
+        Show(out log);
+        Assert.Contains("download_video_success", log);
+        Assert.True(File.Exists(DownloadManager.GetLocalFile(url)));
         Assert.Empty(Host.Errors);
     }
 

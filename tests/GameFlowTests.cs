@@ -173,6 +173,10 @@ public class GameFlowTests
         Assert.False(Play.Covered(board, 0, 2));
         Assert.False(Play.Covered(board, 1, 2));
         Assert.False(Play.Covered(board, 2, 2));
+        // A sunk tile shades the side of a neighbour that rose again; a raised tile has no shadow.
+        var tiles = TestGame.Field<BaseTile[,]>(board, "tiles");
+        Assert.Equal(1f, TestGame.Field<SpriteRenderer>(tiles[0, 1], "shadowRight").color.a);
+        Assert.Equal(0f, TestGame.Field<SpriteRenderer>(tiles[2, 2], "shadowUp").color.a);
 
         Host.Tap("Undo");
         Host.Run(1.5f);

@@ -110,7 +110,10 @@ public class RecordTests
         PlayerPrefs.SetInt(InkColorManager.PREF_LAST_USE_COLOR_TIME, now - 3600);
         var colors = TestGame.Create<InkColorManager>();
         Assert.Equal(InkColorType.Red, colors.CurrentColorType);
+        colors.SelectColor(InkColorType.Blue);
+        Assert.Equal(InkColorType.Blue, TestGame.Create<InkColorManager>().CurrentColorType);
 
+        PlayerPrefs.SetInt(InkColorManager.PREF_CURRENT_GIFT_COLOR_TYPE, (int)InkColorType.Red);
         PlayerPrefs.SetInt(InkColorManager.PREF_LAST_USE_COLOR_TIME, now - 25 * 3600);
         colors = TestGame.Create<InkColorManager>();
         Assert.Equal(InkColorType.Blue, colors.CurrentColorType);

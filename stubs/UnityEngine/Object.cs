@@ -156,6 +156,8 @@ namespace UnityEngine
             }
             return Engine.StartCoroutine(this, routine);
         }
+
+        public void StopAllCoroutines() => Engine.StopCoroutines(this);
     }
 
     [AttributeUsage(AttributeTargets.Field)]
