@@ -39,105 +39,105 @@ public class SoundManager : MonoSingleton<SoundManager>
     /// </summary>
     public static void PlayHomeMusic()
     {
-        if (MonoSingleton<SoundManager>.Instance != null)
+        if (Instance != null)
         {
-            if (MonoSingleton<SoundManager>.Instance.levelBGM.isPlaying)
+            if (Instance.levelBGM.isPlaying)
             {
-                MonoSingleton<SoundManager>.Instance.levelBGM.Stop();
+                Instance.levelBGM.Stop();
             }
-            if (!MonoSingleton<SoundManager>.Instance.homeBGM.isPlaying)
+            if (!Instance.homeBGM.isPlaying)
             {
-                MonoSingleton<SoundManager>.Instance.homeBGM.Play();
+                Instance.homeBGM.Play();
             }
         }
     }
 
     public static void StopHomeMusic()
     {
-        if (MonoSingleton<SoundManager>.Instance != null && MonoSingleton<SoundManager>.Instance.homeBGM.isPlaying)
+        if (Instance != null && Instance.homeBGM.isPlaying)
         {
-            MonoSingleton<SoundManager>.Instance.homeBGM.Stop();
+            Instance.homeBGM.Stop();
         }
     }
 
     public static void PlayLevelMusic()
     {
-        if (MonoSingleton<SoundManager>.Instance != null)
+        if (Instance != null)
         {
-            if (MonoSingleton<SoundManager>.Instance.homeBGM.isPlaying)
+            if (Instance.homeBGM.isPlaying)
             {
-                MonoSingleton<SoundManager>.Instance.homeBGM.Stop();
+                Instance.homeBGM.Stop();
             }
             // The isPlaying check keeps repeated calls, such as reloading a level, from restarting
             // the track.
-            if (!MonoSingleton<SoundManager>.Instance.levelBGM.isPlaying)
+            if (!Instance.levelBGM.isPlaying)
             {
-                MonoSingleton<SoundManager>.Instance.levelBGM.Play();
+                Instance.levelBGM.Play();
             }
         }
     }
 
     public static void StopLevelMusic()
     {
-        if (MonoSingleton<SoundManager>.Instance != null && MonoSingleton<SoundManager>.Instance.levelBGM.isPlaying)
+        if (Instance != null && Instance.levelBGM.isPlaying)
         {
-            MonoSingleton<SoundManager>.Instance.levelBGM.Stop();
+            Instance.levelBGM.Stop();
         }
     }
 
     public static void ClickSound()
     {
-        if (MonoSingleton<SoundManager>.Instance != null && !isQuiet)
+        if (Instance != null && !isQuiet)
         {
-            MonoSingleton<SoundManager>.Instance.PlaySound(MonoSingleton<SoundManager>.Instance.clickClip);
+            Instance.PlaySound(Instance.clickClip);
         }
     }
 
     public static void HintSound()
     {
-        if (MonoSingleton<SoundManager>.Instance != null && !isQuiet)
+        if (Instance != null && !isQuiet)
         {
-            MonoSingleton<SoundManager>.Instance.PlaySound(MonoSingleton<SoundManager>.Instance.hintClip);
+            Instance.PlaySound(Instance.hintClip);
         }
     }
 
     public static void KeySound()
     {
-        if (MonoSingleton<SoundManager>.Instance != null && !isQuiet)
+        if (Instance != null && !isQuiet)
         {
-            MonoSingleton<SoundManager>.Instance.PlaySound(MonoSingleton<SoundManager>.Instance.keyClip);
+            Instance.PlaySound(Instance.keyClip);
         }
     }
 
     public static void MoveSound()
     {
-        if (MonoSingleton<SoundManager>.Instance != null && !isQuiet)
+        if (Instance != null && !isQuiet)
         {
-            MonoSingleton<SoundManager>.Instance.PlaySound(MonoSingleton<SoundManager>.Instance.moveClip);
+            Instance.PlaySound(Instance.moveClip);
         }
     }
 
     public static void StoneSound()
     {
-        if (MonoSingleton<SoundManager>.Instance != null && !isQuiet)
+        if (Instance != null && !isQuiet)
         {
-            MonoSingleton<SoundManager>.Instance.PlaySound(MonoSingleton<SoundManager>.Instance.stoneClip);
+            Instance.PlaySound(Instance.stoneClip);
         }
     }
 
     public static void SpinSound()
     {
-        if (MonoSingleton<SoundManager>.Instance != null && !isQuiet)
+        if (Instance != null && !isQuiet)
         {
-            MonoSingleton<SoundManager>.Instance.PlaySound(MonoSingleton<SoundManager>.Instance.spinClip);
+            Instance.PlaySound(Instance.spinClip);
         }
     }
 
     public static void SpinFinishSound()
     {
-        if (MonoSingleton<SoundManager>.Instance != null && !isQuiet)
+        if (Instance != null && !isQuiet)
         {
-            MonoSingleton<SoundManager>.Instance.PlaySound(MonoSingleton<SoundManager>.Instance.spinFinishClip);
+            Instance.PlaySound(Instance.spinFinishClip);
         }
     }
 
