@@ -316,7 +316,7 @@ public void PrepareBoard(BoardInfo boardInfo)
             }
             else
             {
-                CheckIfWin2();
+                CheckIfWin();
             }
         });
     }
@@ -529,8 +529,8 @@ public void PrepareBoard(BoardInfo boardInfo)
                 if (cellType == BoardCellType.Player)
                 {
                     //player
-                    var Go = Instantiate(playerPrefab, containerTransform);
-                    player = Go.GetComponent<Player>();
+                    var playerObject = Instantiate(playerPrefab, containerTransform);
+                    player = playerObject.GetComponent<Player>();
                     player.transform.position = position;
                     playerRow = row;
                     playerCol = col;
@@ -695,10 +695,10 @@ public void PrepareBoard(BoardInfo boardInfo)
 
         // Each cell takes 0.15s to cross, or 0.5s once in LastTile. A 4-cell slide takes 0.6s, or
         // 2s in LastTile. A zero-distance move finishes right away and plays no sound.
-        float animalDuration = gameState == GameBoardState.LastTile ? 0.5f : 0.15f;
-        animalDuration *= moveDistance;
+        float moveDuration = gameState == GameBoardState.LastTile ? 0.5f : 0.15f;
+        moveDuration *= moveDistance;
 
-        player.transform.DOMove(GetCellPosition(row, col), animalDuration).OnComplete(() =>
+        player.transform.DOMove(GetCellPosition(row, col), moveDuration).OnComplete(() =>
         {
             isMoving = false;
             // During undo, if the cell reached can't be marked (portal, auto-turn, and so on),
@@ -738,66 +738,66 @@ public void PrepareBoard(BoardInfo boardInfo)
     private void MarkCellsPassedBy(Direction direction, int targetRow, int targetCol, bool isBackward)
     {
         bool isHorizontal = direction == Direction.LEFT || direction == Direction.RIGHT;
-        int colStart, colCount;
+        int start, count;
         bool isForward;
 
         if (isHorizontal)
         {
-            colStart = playerCol;
-            colCount = Math.Abs(targetCol - colStart);
-            isForward = targetCol > colStart;
+            start = playerCol;
+            count = Math.Abs(targetCol - start);
+            isForward = targetCol > start;
         }
         else
         {
-            colStart = playerRow;
-            colCount = Math.Abs(targetRow - colStart);
-            isForward = targetRow > colStart;
+            start = playerRow;
+            count = Math.Abs(targetRow - start);
+            isForward = targetRow > start;
         }
 
         //当前位置之前的全部清空掉，需要额外加一个单位
         //一个个清算，根据数量设置延迟时间。一次性清算，会导致后一个先变成绿色，但是前面一个还是橙色
         if (isForward)
         {
-            // The indexes run from colStart toward endCol. Undo shifts them one step on, so it
+            // The indexes run from start toward end. Undo shifts them one step on, so it
             // unmarks the cells the reversed move marked: its start cell and the path, not the
             // cell the player leaves from.
-            int endCol = colStart + colCount;
+            int end = start + count;
             if (isBackward)
             {
-                colStart++;
-                endCol++;
+                start++;
+                end++;
             }
 
-            for (int col = colStart; col < endCol; col++)
+            for (int index = start; index < end; index++)
             {
                 if (isHorizontal)
                 {
-                    StartCoroutine(DoMarkCellPassedBy(direction, playerRow, col, isBackward));
+                    StartCoroutine(DoMarkCellPassedBy(direction, playerRow, index, isBackward));
                 }
                 else
                 {
-                    StartCoroutine(DoMarkCellPassedBy(direction, col, playerCol, isBackward));
+                    StartCoroutine(DoMarkCellPassedBy(direction, index, playerCol, isBackward));
                 }
             }
         }
         else
         {
-            int endCol = colStart - colCount;
+            int end = start - count;
             if (isBackward)
             {
-                colStart--;
-                endCol--;
+                start--;
+                end--;
             }
 
-            for (int col = colStart; col > endCol; col--)
+            for (int index = start; index > end; index--)
             {
                 if (isHorizontal)
                 {
-                    StartCoroutine(DoMarkCellPassedBy(direction, playerRow, col, isBackward));
+                    StartCoroutine(DoMarkCellPassedBy(direction, playerRow, index, isBackward));
                 }
                 else
                 {
-                    StartCoroutine(DoMarkCellPassedBy(direction, col, playerCol, isBackward));
+                    StartCoroutine(DoMarkCellPassedBy(direction, index, playerCol, isBackward));
                 }
             }
         }
@@ -855,7 +855,7 @@ public void PrepareBoard(BoardInfo boardInfo)
         // Only forward marking can finish the level. An undo never triggers a win check.
         if (!isBackward)
         {
-            CheckIfWin2();
+            CheckIfWin();
         }
     }
 
@@ -922,7 +922,7 @@ public void PrepareBoard(BoardInfo boardInfo)
     /// LastTile through OnLastTile. Only a later check in LastTile with zero left calls OnWin. The
     /// return value is true only on that call.
     /// </summary>
-    private bool CheckIfWin2()
+    private bool CheckIfWin()
     {
         if (leftMarkCells == 0)
         {

@@ -179,7 +179,7 @@ public class SwipeDetector : MonoBehaviour
     {
         // The axis with the larger movement wins, and a perfect diagonal fires nothing. With a
         // threshold of 100, a drag of (80, 150) counts as a vertical swipe.
-        if (verticalMove() > swipeThreshold && verticalMove() > horizontalValMove())
+        if (verticalMove() > swipeThreshold && verticalMove() > horizontalMove())
         {
             if (this.fingerDown.y - this.fingerUp.y > 0)
             {
@@ -193,7 +193,7 @@ public class SwipeDetector : MonoBehaviour
             // for each further 100 units.
             this.fingerUp = fingerDown;
         }
-        else if (horizontalValMove() > swipeThreshold && horizontalValMove() > verticalMove())
+        else if (horizontalMove() > swipeThreshold && horizontalMove() > verticalMove())
         {
             if (this.fingerDown.x - this.fingerUp.x > 0)
             {
@@ -212,7 +212,7 @@ public class SwipeDetector : MonoBehaviour
         return Mathf.Abs(this.fingerDown.y - this.fingerUp.y);
     }
 
-    private float horizontalValMove()
+    private float horizontalMove()
     {
         return Mathf.Abs(this.fingerDown.x - this.fingerUp.x);
     }

@@ -293,7 +293,7 @@ public class UserBehaviour
         return challengeFailCount;
     }
 
-    public void RecordLevelStarTime()
+    public void RecordLevelStartTime()
     {
         int timestamp = Utils.TimeUtil.GetCurentUnixTimeStamp();
         PlayerPrefs.SetInt("level_start_time", timestamp);
