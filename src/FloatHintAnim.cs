@@ -114,9 +114,9 @@ public class FloatHintAnim : MonoBehaviour {
         // The bubble and a particle copy follow the same path with the same one-second duration,
         // so they arrive together.
         var particlePath = GetMovePath.GetDiamondMovePath(this.gameObject.transform.position, target.position, ParticleMoveType.Circle).ToArray();
-        sequence.Append(gameObject.transform.DOPath(particlePath, 1.0f, PathType.Linear, PathMode.Full3D, 10, default(Color?)));
+        sequence.Append(gameObject.transform.DOPath(particlePath, 1.0f, PathType.Linear, PathMode.Full3D, 10));
         var particleStar = GetParticle(particlePath);
-        sequence.Join(particleStar.transform.DOPath(particlePath, 1.0f, PathType.Linear, PathMode.Full3D, 10, default(Color?)))
+        sequence.Join(particleStar.transform.DOPath(particlePath, 1.0f, PathType.Linear, PathMode.Full3D, 10))
         .OnComplete(() =>
         {
             // The countdown starts only when the fly-in completes, so the ring never runs while
@@ -145,8 +145,8 @@ public class FloatHintAnim : MonoBehaviour {
         countDownImage.gameObject.SetActive(true);
         // Only one label is shown, the free text or the coin cost, and the fades below follow the
         // same choice.
-        text.gameObject.SetActive(isHintFree ? true : false);
-        cointText.gameObject.SetActive(!isHintFree ? true : false);
+        text.gameObject.SetActive(isHintFree);
+        cointText.gameObject.SetActive(!isHintFree);
         innerImage.gameObject.SetActive(true);
         countDownImage.SetAlpha(0);
         if (isHintFree)

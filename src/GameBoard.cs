@@ -637,13 +637,6 @@ public void PrepareBoard(BoardInfo boardInfo)
         // SetLayerOrder adds, so the player's order moves by the rows between the two portals.
         SetLayerOrder(player.spriterenderer, row - playerRow, col);
 
-        //播放移动行走的动画：判断是位移是水平的，还是垂直的
-        bool isHorizontal = false;
-        if (playerCol != col)
-        {
-            isHorizontal = true;
-        }
-
         player.transform.position = GetCellPosition(row, col);
         if (direction == Direction.UP)
         {
@@ -1154,7 +1147,7 @@ public void PrepareBoard(BoardInfo boardInfo)
 
         int currentLevel = GameRecord.CurrentLevel;
         GameRecord.Win(currentLevel);
-        var isInterstialAdShowing = ShowInterstialAd();
+        ShowInterstialAd();
         Timer.Schedule(1.2f, () =>
         {
             DialogUtil.ShowDialogWithContext<AttackWinDialogContext>("AttackWinDialog",
@@ -1182,7 +1175,7 @@ public void PrepareBoard(BoardInfo boardInfo)
     /// </summary>
     private int SetLayerOrder(GameObject obj, int row, int col, int xOrder)
     {
-        var index = (row) * 10 + xOrder;
+        var index = row * 10 + xOrder;
         var spriteRender = obj.GetComponent<SpriteRenderer>();
         spriteRender.sortingOrder += index;
         return spriteRender.sortingOrder;

@@ -250,7 +250,6 @@ public class GameRecord {
 		}
 
 		LevelOrder.Clear ();
-		int index = 1;
 		foreach (JSONNode n in root ["levels_orders"].AsArray) {
 			LevelOrder.Add (n.AsInt);
 		}

@@ -16,7 +16,7 @@ public class Level
         JSONArray rootCells = rootNode["board"].AsArray;
         JSONArray hBarrier = rootNode["h_barriers"].AsArray;
         JSONArray vBarrier = rootNode["v_barriers"].AsArray;
-        string answer = (string)rootNode["answer"];
+        string answer = rootNode["answer"];
         BoardInfo boardInfo = new BoardInfo();
         // Cells are parsed first; the walls and answer do not depend on them.
         boardInfo.ParseCells(rootCells);

@@ -52,7 +52,7 @@ public class LevelList : MonoBehaviour
                 }
                 else
                 {
-                    obj = Instantiate(levelLockPrefab, container) as GameObject;
+                    obj = Instantiate(levelLockPrefab, container);
                 }
                 // This uses the obj field that GenerateItem assigns, so placement depends on
                 // GenerateItem having set it.
@@ -69,7 +69,7 @@ public class LevelList : MonoBehaviour
                 }
                 else
                 {
-                    obj = Instantiate(levelLockPrefab, container) as GameObject;
+                    obj = Instantiate(levelLockPrefab, container);
                 }
                 obj.transform.GetComponent<RectTransform>().localPosition = recordPos2;
                 recordPos2 += offset2;
@@ -84,7 +84,7 @@ public class LevelList : MonoBehaviour
                 }
                 else
                 {
-                    obj = Instantiate(levelLockPrefab, container) as GameObject;
+                    obj = Instantiate(levelLockPrefab, container);
                 }
                 obj.transform.GetComponent<RectTransform>().localPosition = recordPos3;
                 recordPos3 += offset2;
@@ -94,11 +94,11 @@ public class LevelList : MonoBehaviour
 
     void GenerateItem(int i)
     {
-        obj = Instantiate(levelLightPrefab, container) as GameObject;
+        obj = Instantiate(levelLightPrefab, container);
         if (i == GameRecord.CurrentLevel)
         {
             // The player is a child of the level entry so that it scrolls with the map.
-            GameObject player = Instantiate(playerPrefab, obj.transform) as GameObject;
+            GameObject player = Instantiate(playerPrefab, obj.transform);
             player.transform.localPosition = new Vector3(0, 80, 10);
             player.transform.localScale = new Vector3(100, 100, 100);
             // The particle scale is halved for the map; Player.SetScale compounds if called again
