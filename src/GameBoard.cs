@@ -1263,13 +1263,13 @@ public void PrepareBoard(BoardInfo boardInfo)
     }
 
     /// <summary>
-    /// Ad slot 2 is shown only when the strategy allows it and an ad is already loaded. After it
-    /// shows, another is loaded for next time.
+    /// The win slot's ad is shown only when the strategy allows it and an ad is already loaded.
+    /// After it shows, another is loaded for next time.
     /// </summary>
     private bool ShowInterstialAd()
     {
         var isInterstialAdShowing = false;
-        if (UserStrategy.IsShowInterstialAd() && AppInterstialAd.isAdLoaded(2))
+        if (UserStrategy.IsShowInterstialAd() && AppInterstialAd.isAdLoaded(AdViewIDConstants.Win))
         {
             isInterstialAdShowing = true;
             Timer.Schedule(1f, () => { DoShowInterstitialAd(); }, this);
@@ -1280,15 +1280,15 @@ public void PrepareBoard(BoardInfo boardInfo)
 
     private void DoShowInterstitialAd()
     {
-        if (!CPlayerPrefs.GetBool("no_ads_entery_in_win_page", false))
+        if (!CPlayerPrefs.GetBool(PrefKeys.PREF_KEY_NO_ADS_ENTERY_IN_WIN_PAGE, false))
         {
-            CPlayerPrefs.SetBool("no_ads_entery_in_win_page", true);
+            CPlayerPrefs.SetBool(PrefKeys.PREF_KEY_NO_ADS_ENTERY_IN_WIN_PAGE, true);
         }
 
-        AppInterstialAd.ShowAd(2);
+        AppInterstialAd.ShowAd(AdViewIDConstants.Win);
         CPlayerPrefs.RecordInterstialShowTime();
         GameRecord.retryCount = 0;
 
-        AppInterstialAd.LoadAd(2);
+        AppInterstialAd.LoadAd(AdViewIDConstants.Win);
     }
 }

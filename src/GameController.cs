@@ -26,7 +26,7 @@ public class GameController : MonoBehaviour {
     transitionImage.DOColor(new Color(0, 0, 0, 0), 0.3f);
     level = LevelManager.Instance.LoadLevel(GameRecord.CurrentLevel);
     gameBoard.PrepareBoard(level.Board);
-    if(!CPlayerPrefs.GetBool("is_quiet_music", false)) {
+    if(!CPlayerPrefs.GetBool(PrefKeys.IS_QUIET_MUSIC, false)) {
       SoundManager.PlayLevelMusic();
     }
 
@@ -108,7 +108,7 @@ public class GameController : MonoBehaviour {
     float delayToLoad = 2f;
     if(UserStrategy.IsLoadInterstialAd()) {
       Timer.Schedule(delayToLoad, () => {
-          AppInterstialAd.LoadAd(2);
+          AppInterstialAd.LoadAd(AdViewIDConstants.Win);
       }, this);
     }
     if(!AppHintRewardAd.Hint.IsLoaded()) {

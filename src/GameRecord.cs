@@ -78,7 +78,7 @@ public class GameRecord {
 	public static int EnergyVolume{ get; private set;}
 
 	public static void InitEnergies(){
-		EnergyVolume = PlayerPrefs.GetInt ("energy_volume", ENERGY_VOLUME_MAX);
+		EnergyVolume = PlayerPrefs.GetInt (PrefKeys.ENERGY_VOLUME, ENERGY_VOLUME_MAX);
 	}
 
 	/// <summary>
@@ -90,7 +90,7 @@ public class GameRecord {
 			return false;
 		}
 		EnergyVolume += energies;
-		PlayerPrefs.SetInt ("energy_volume", EnergyVolume);
+		PlayerPrefs.SetInt (PrefKeys.ENERGY_VOLUME, EnergyVolume);
 		PlayerPrefs.Save ();
 		return true;
 	}
@@ -102,7 +102,7 @@ public class GameRecord {
 		Debug.Log ("Energies Before use:" + EnergyVolume);
 		EnergyVolume--;
 		Debug.Log ("Energies After use:" + EnergyVolume);
-		PlayerPrefs.SetInt ("energy_volume", EnergyVolume);
+		PlayerPrefs.SetInt (PrefKeys.ENERGY_VOLUME, EnergyVolume);
 		PlayerPrefs.Save ();
 		CountEnergyRestoreTimeLeft ();
 		return true;
@@ -127,12 +127,12 @@ public class GameRecord {
 
 	public static void SetNextEnergyRestoreTime(){
 		int currentTime = Utils.TimeUtil.GetCurentUnixTimeStamp ();
-		PlayerPrefs.SetInt ("energy_restore_next_time", currentTime + ENERGY_RESTORE_TIME_INERVAL);
+		PlayerPrefs.SetInt (PrefKeys.ENERGY_RESTORE_NEXT_TIME, currentTime + ENERGY_RESTORE_TIME_INERVAL);
 		PlayerPrefs.Save ();
 	}
 
 	public static int GetNextEnergyRestoreTime(){
-		return PlayerPrefs.GetInt ("energy_restore_next_time", 0);
+		return PlayerPrefs.GetInt (PrefKeys.ENERGY_RESTORE_NEXT_TIME, 0);
 	}
 
 	/// <summary>
@@ -160,7 +160,7 @@ public class GameRecord {
 	/// </summary>
 	public static void SetEnergyRestored() {
 		int endTime = GetNextEnergyRestoreTime ();
-		PlayerPrefs.SetInt ("energy_restored_time", endTime);
+		PlayerPrefs.SetInt (PrefKeys.ENERGY_RESTORED_TIME, endTime);
 		PlayerPrefs.Save ();
 	}
 
@@ -178,7 +178,7 @@ public class GameRecord {
 		int currentTime = Utils.TimeUtil.GetCurentUnixTimeStamp ();
 
 		if (currentTime >= endTime) {
-			int restoredTime = PlayerPrefs.GetInt ("energy_restored_time", 0);
+			int restoredTime = PlayerPrefs.GetInt (PrefKeys.ENERGY_RESTORED_TIME, 0);
 			return (endTime - restoredTime) >= ENERGY_RESTORE_TIME_INERVAL;
 		}
 		return false;
@@ -359,11 +359,11 @@ public class GameRecord {
 	#region theme island
 	public static int currentIsland;
 	public static void InitIslands(){
-		currentIsland = CPlayerPrefs.GetInt ("current_island", 1);
+		currentIsland = CPlayerPrefs.GetInt (PrefKeys.CURRENT_ISLAND, 1);
 	}
 
 	public static void CompleteIsland(int islandOrder){
-		CPlayerPrefs.SetInt ("current_island", islandOrder + 1);
+		CPlayerPrefs.SetInt (PrefKeys.CURRENT_ISLAND, islandOrder + 1);
 	}
 	#endregion
 

@@ -10,8 +10,8 @@ public class HomeController : BasePageController {
   /// false.
   /// </summary>
   void Start () {
-    SoundManager.isQuiet = CPlayerPrefs.GetBool("is_quiet_sound", false);
-    if(!CPlayerPrefs.GetBool("is_quiet_music", false)) {
+    SoundManager.isQuiet = CPlayerPrefs.GetBool(PrefKeys.IS_QUIET_SOUND, false);
+    if(!CPlayerPrefs.GetBool(PrefKeys.IS_QUIET_MUSIC, false)) {
       SoundManager.PlayHomeMusic();
     }
   }

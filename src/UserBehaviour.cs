@@ -296,7 +296,7 @@ public class UserBehaviour
     public void RecordLevelStartTime()
     {
         int timestamp = Utils.TimeUtil.GetCurentUnixTimeStamp();
-        PlayerPrefs.SetInt("level_start_time", timestamp);
+        PlayerPrefs.SetInt(PrefKeys.LEVEL_START_TIME, timestamp);
         PlayerPrefs.Save();
     }
 
@@ -305,7 +305,7 @@ public class UserBehaviour
     /// </summary>
     public bool IsOutFloatHintEndTime()
     {
-        int levelPassTimestamp = PlayerPrefs.GetInt("level_start_time", 0);
+        int levelPassTimestamp = PlayerPrefs.GetInt(PrefKeys.LEVEL_START_TIME, 0);
         int endTime = 30;
         return Utils.TimeUtil.GetCurentUnixTimeStamp() - levelPassTimestamp > endTime;
     }
@@ -313,7 +313,7 @@ public class UserBehaviour
     public int GetLevelConsumeTime()
     {
         // With no stored start, the default 0 makes this the whole current timestamp.
-        int levelPassTimestamp = PlayerPrefs.GetInt("level_start_time", 0);
+        int levelPassTimestamp = PlayerPrefs.GetInt(PrefKeys.LEVEL_START_TIME, 0);
         return Utils.TimeUtil.GetCurentUnixTimeStamp() - levelPassTimestamp;
     }
 
