@@ -73,25 +73,25 @@ public class BallEffectContainer : MonoBehaviour
 
             fireParticle = ballEffect.GetComponent<ParticleSystem>();
 
-            foreach (Transform star in ballEffect.transform)
+            foreach (Transform child in ballEffect.transform)
             {
-                if (star.name.Equals("Glow"))
+                if (child.name.Equals("Glow"))
                 {
-                    ParticleSystemRenderer glowRenderer = star.gameObject.GetComponent<ParticleSystemRenderer>();
+                    ParticleSystemRenderer glowRenderer = child.gameObject.GetComponent<ParticleSystemRenderer>();
                     glowRenderer.sortingOrder = baseLayerOrder + 3;
 
-                    glowParticle = star.GetComponent<ParticleSystem>();
+                    glowParticle = child.GetComponent<ParticleSystem>();
                 }
-                else if (star.name.Equals("Sparks"))
+                else if (child.name.Equals("Sparks"))
                 {
-                    ParticleSystemRenderer sparksRenderer = star.gameObject.GetComponent<ParticleSystemRenderer>();
+                    ParticleSystemRenderer sparksRenderer = child.gameObject.GetComponent<ParticleSystemRenderer>();
                     sparksRenderer.sortingOrder = baseLayerOrder + 4;
 
-                    sparksParticle = star.GetComponent<ParticleSystem>();
+                    sparksParticle = child.GetComponent<ParticleSystem>();
                 }
-                else if (star.name.Equals("Trail"))
+                else if (child.name.Equals("Trail"))
                 {
-                    trailRenderer = star.gameObject.GetComponent<TrailRenderer>();
+                    trailRenderer = child.gameObject.GetComponent<TrailRenderer>();
                     trailRenderer.sortingOrder = baseLayerOrder + 1;
                 }
             }

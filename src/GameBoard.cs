@@ -571,7 +571,7 @@ public void PrepareBoard(BoardInfo boardInfo)
     }
 
     //执行进入传送门的动画，然后传送到其他位置
-    private void MoveIntoPortal(Direction direction, int playerRow, int playerCol, bool isBackward)
+    private void MoveIntoPortal(Direction direction, int entryRow, int entryCol, bool isBackward)
     {
         for (int row = 0; row < board.TotalRow; row++)
         {
@@ -579,9 +579,7 @@ public void PrepareBoard(BoardInfo boardInfo)
             {
                 if (currentCells[row, col].CellType == BoardCellType.Portal)
                 {
-                    // The row/col parameters hide the fields of the same name, so this compares
-                    // against the entry portal cell.
-                    if (row == playerRow && col == playerCol) continue; //传送门跳过自身
+                    if (row == entryRow && col == entryCol) continue; //传送门跳过自身
 
                     player.anim.SetBool("IsIdleDown", false);
                     player.anim.SetBool("IsIdleRightFace", false);
@@ -1210,10 +1208,10 @@ public void PrepareBoard(BoardInfo boardInfo)
     {
         float screenWidth = 4.0f;
         float screenHeight = 5.0f;
-        float indexX = screenWidth / board.TotalCol;
-        float indexY = screenHeight / board.TotalRow;
+        float scaleX = screenWidth / board.TotalCol;
+        float scaleY = screenHeight / board.TotalRow;
 
-        return Math.Min(indexX, indexY);
+        return Math.Min(scaleX, scaleY);
     }
 
     private void SetObjectScale(GameObject gameObject, float scale)

@@ -53,7 +53,7 @@ public class SwipeDetector : MonoBehaviour
             return;
         }
 
-        // Every touch feeds the same fingerUp and fingerDown fields, so two fingers at once mix
+        // Every touch feeds the same fingerDown and fingerUp fields, so two fingers at once mix
         // their positions.
         foreach (Touch touch in Input.touches)
         {
@@ -145,16 +145,14 @@ public class SwipeDetector : MonoBehaviour
                 {
                     // The anchor and the current point both start at the press position, so a new
                     // gesture starts with zero movement.
-                    this.fingerUp = position;
                     this.fingerDown = position;
+                    this.fingerUp = position;
                     OnDown();
                     break;
                 }
             case GestureEnum.MOVING:
                 {
-                    // In this class fingerDown holds the current point and fingerUp holds the
-                    // anchor, the opposite of what the names suggest.
-                    this.fingerDown = position;
+                    this.fingerUp = position;
                     CheckSwipe();
                     break;
                 }
@@ -162,7 +160,7 @@ public class SwipeDetector : MonoBehaviour
                 {
                     // A swipe that crosses the threshold only on release still fires before the
                     // release callback.
-                    this.fingerDown = position;
+                    this.fingerUp = position;
                     CheckSwipe();
                     OnRelease();
                     break;
@@ -181,40 +179,40 @@ public class SwipeDetector : MonoBehaviour
         // threshold of 100, a drag of (80, 150) counts as a vertical swipe.
         if (verticalMove() > swipeThreshold && verticalMove() > horizontalMove())
         {
-            if (this.fingerDown.y - this.fingerUp.y > 0)
+            if (this.fingerUp.y - this.fingerDown.y > 0)
             {
                 OnSwipeUp();
             }
-            else if (this.fingerDown.y - this.fingerUp.y < 0)
+            else if (this.fingerUp.y - this.fingerDown.y < 0)
             {
                 OnSwipeDown();
             }
             // The anchor moves to the current point, so one long drag can fire several swipes, one
             // for each further 100 units.
-            this.fingerUp = fingerDown;
+            this.fingerDown = fingerUp;
         }
         else if (horizontalMove() > swipeThreshold && horizontalMove() > verticalMove())
         {
-            if (this.fingerDown.x - this.fingerUp.x > 0)
+            if (this.fingerUp.x - this.fingerDown.x > 0)
             {
                 OnSwipeRight();
             }
-            else if (this.fingerDown.x - this.fingerUp.x < 0)
+            else if (this.fingerUp.x - this.fingerDown.x < 0)
             {
                 OnSwipeLeft();
             }
-            this.fingerUp = fingerDown;
+            this.fingerDown = fingerUp;
         }
     }
 
     private float verticalMove()
     {
-        return Mathf.Abs(this.fingerDown.y - this.fingerUp.y);
+        return Mathf.Abs(this.fingerUp.y - this.fingerDown.y);
     }
 
     private float horizontalMove()
     {
-        return Mathf.Abs(this.fingerDown.x - this.fingerUp.x);
+        return Mathf.Abs(this.fingerUp.x - this.fingerDown.x);
     }
     // ======================== Action ================================
 
