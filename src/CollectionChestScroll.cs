@@ -88,9 +88,9 @@ public class CollectionChestScroll : BasePageController {
   /// </summary>
   private void UpdateAdBtn(bool isLoaded, bool isCountingTime)
   {
-    adBoxBtn.interactable = isCountingTime ? false : isLoaded;
-    videoLoadingImage.gameObject.SetActive(isCountingTime ? false : !isLoaded);
-    videoReadyImage.gameObject.SetActive(isCountingTime ? true : isLoaded);
+    adBoxBtn.interactable = !isCountingTime && isLoaded;
+    videoLoadingImage.gameObject.SetActive(!isCountingTime && !isLoaded);
+    videoReadyImage.gameObject.SetActive(isCountingTime || isLoaded);
   }
 
   /// <summary>

@@ -128,13 +128,13 @@ public class FloatVideoAd : MonoBehaviour
         // A new 360x360 render texture is created each time the video is loaded.
         videoPlayer.targetTexture = new RenderTexture(360, 360, 16);
         videoView.texture = videoPlayer.targetTexture;
-        
-            videoPlayer.url = DownloadManager.GetLocalFile(adContent.videoUrl);
-            videoPlayer.prepareCompleted += OnVideoPrepared;
-            videoPlayer.loopPointReached += OnEndReached;
-            // The player is only prepared here; playback starts when the show animation completes.
-            videoPlayer.isLooping = true;
-            videoPlayer.Prepare();
+
+        videoPlayer.url = DownloadManager.GetLocalFile(adContent.videoUrl);
+        videoPlayer.prepareCompleted += OnVideoPrepared;
+        videoPlayer.loopPointReached += OnEndReached;
+        // The player is only prepared here; playback starts when the show animation completes.
+        videoPlayer.isLooping = true;
+        videoPlayer.Prepare();
     }
 
     void OnDestroy()
